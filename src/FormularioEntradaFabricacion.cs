@@ -369,7 +369,7 @@ namespace Dalrazo.Rf.EntradaFabricacionB
 
                 Articulo articulo = this.conector.Ejecutar(contexto =>
                     ArticuloRf.ObtenerEAN13(contexto, this.empresa.Grupo, this.codigoArticulo, UtilidadesParametroDalrazo.ObtenerParametroDalrazo(contexto, "PDA_CODIF_EQUIV_ART", this.empresa).Valor));
-                Lote lote = Lote.Crear(this.lote);
+                Lote lote = Dalrazo.Datos.Entidades.Lote.Crear(this.lote);
                 Lectura lectura = new Lectura(articulo, lote, this.pale, this.cantidad, cantidadLeidaPale, this.orden);
 
                 Trace.WriteLine("<= LecturaPresentacion.ObtenerLectura()");

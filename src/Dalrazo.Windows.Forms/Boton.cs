@@ -1,0 +1,8 @@
+using System.Windows.Forms;
+
+namespace Dalrazo.Windows.Forms
+{
+    public class Boton : Button
+    {
+    }
+}
