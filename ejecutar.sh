@@ -5,9 +5,9 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 
-if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null; then
+if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v xauth >/dev/null; then
     apt-get update
-    DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb
+    DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb xauth
 fi
 
 # PostgreSQL on 127.0.0.1:5432, with the role and database that src/App.config names.

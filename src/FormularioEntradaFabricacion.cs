@@ -807,6 +807,7 @@ namespace Dalrazo.Rf.EntradaFabricacionB
                         {
                             this.Conector.Ejecutar(contexto =>
                                     {
+                                        TrazaLecturaEnElCierre(contexto, "Antes del cierre", Empresa, lectura.GPOFTIP_COD, lectura.N_ORDEN.Value);
                                         string articulo = contexto.Gpof_pkg.DAME_ARTICULO_OF(empresa.Grupo.Codigo, empresa.Codigo,
                                             lectura.GPOFTIP_COD, lectura.N_ORDEN);
                                         contexto.Cs_accspy_pkg.REALIZA_CIERRE(Empresa.Grupo.Codigo, Empresa.Codigo,
