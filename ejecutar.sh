@@ -1,13 +1,14 @@
 #!/usr/bin/env bash
-# ./ejecutar.sh pruebas: installs what is missing (Mono, Xvfb), starts PostgreSQL, loads stubs/erp.sql
+# ./ejecutar.sh pruebas: installs what is missing (Mono, Xvfb, PostgreSQL), starts PostgreSQL, loads stubs/erp.sql
 # afresh, builds and runs the tests under xvfb-run.
 # ./ejecutar.sh iniciar: the same up to the build, then starts the program (on $DISPLAY, or under xvfb-run).
 set -euo pipefail
 cd "$(dirname "$0")"
 
-if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v xauth >/dev/null; then
+if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v xauth >/dev/null \
+        || ! command -v pg_ctlcluster >/dev/null; then
     apt-get update
-    DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb xauth
+    DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete xvfb xauth postgresql
 fi
 
 # PostgreSQL on 127.0.0.1:5432, with the role and database that src/App.config names.

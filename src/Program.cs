@@ -13,7 +13,6 @@ namespace Dalrazo.Rf.EntradaFabricacionB
         [STAThread]
         static void Main()
         {
-            Application.EnableVisualStyles();
             IConector conector = new Conector(ConfigurationManager.ConnectionStrings["Erp"].ConnectionString);
             IEmpresa empresa = new Empresa(new Grupo(ConfigurationManager.AppSettings["Grupo"]), ConfigurationManager.AppSettings["Empresa"]);
             Application.Run(new FormularioEntradaFabricacion("Entradas de fabricación", null, conector, empresa));
