@@ -79,11 +79,12 @@ namespace EntradaFabricacion.Tests
         {
             using (Pantalla pantalla = new Pantalla())
             {
+                pantalla.Conector.Ejecutar(c => c.Cs_accspy_pkg.ACUMULAR_LEIDO(null, "1", "1", "FAB", 1001, 4, null, 0));
                 pantalla.Escanear("textoCodigoArticulo", EtiquetaA1);
                 pantalla.Escanear("textoCantidad", "abc");
                 Assert.Equal(new[] { "No es una cantidad válida" }, pantalla.Mensajes);
                 Assert.Equal("textoCantidad", pantalla.Enfocado());
-                Assert.Null(pantalla.Suelto("FAB", 1001));
+                Assert.Equal(4m, pantalla.Suelto("FAB", 1001));
 
                 pantalla.Escanear("textoCantidad", "12");
                 Assert.Equal(12m, pantalla.Suelto("FAB", 1001));
