@@ -20,11 +20,10 @@ namespace EntradaFabricacion.Tests
     /// </summary>
     internal sealed class Pantalla : IDisposable
     {
-        public static readonly string CadenaConexion = ConfigurationManager.OpenExeConfiguration(
-            typeof(FormularioEntradaFabricacion).Assembly.Location).ConnectionStrings.ConnectionStrings["Erp"].ConnectionString;
+        private static readonly Configuration configuracion = ConfigurationManager.OpenExeConfiguration(typeof(FormularioEntradaFabricacion).Assembly.Location);
 
-        public readonly IConector Conector = new Conector(CadenaConexion);
-        public readonly IEmpresa Empresa;
+        public readonly IConector Conector = new Conector(configuracion.ConnectionStrings.ConnectionStrings["Erp"].ConnectionString);
+        public readonly IEmpresa Empresa = new Empresa(new Grupo(configuracion.AppSettings.Settings["Grupo"].Value), configuracion.AppSettings.Settings["Empresa"].Value);
         public readonly FormularioEntradaFabricacion Formulario;
         public readonly Queue<string> Respuestas = new Queue<string>();
         public readonly List<string> Mensajes = new List<string>();
@@ -34,8 +33,6 @@ namespace EntradaFabricacion.Tests
 
         public Pantalla()
         {
-            Configuration configuracion = ConfigurationManager.OpenExeConfiguration(typeof(FormularioEntradaFabricacion).Assembly.Location);
-            this.Empresa = new Empresa(new Grupo(configuracion.AppSettings.Settings["Grupo"].Value), configuracion.AppSettings.Settings["Empresa"].Value);
             this.Conector.Ejecutar(contexto => contexto.Consultar("TRUNCATE erp.leidos, erp.pales_leidos, erp.cierres", r => 0));
             this.temporizador.Interval = 20;
             this.temporizador.Tick += delegate { this.Responder(); };

@@ -1,19 +1,17 @@
 namespace Dalrazo.Datos.Entidades
 {
     /// <summary>
-    /// A production order. Two orders are equal when their type and number are.
+    /// A production order of the company given. Two orders are equal when their type and number are.
     /// </summary>
     public class OF
     {
         public OF(IEmpresa empresa, string tipo, int numero, Articulo articulo)
         {
-            this.Empresa = empresa;
             this.Tipo = tipo;
             this.Numero = numero;
             this.Articulo = articulo;
         }
 
-        public IEmpresa Empresa { get; private set; }
         public string Tipo { get; private set; }
         public int Numero { get; private set; }
         public Articulo Articulo { get; private set; }
