@@ -14,8 +14,8 @@ fi
 # PostgreSQL on 127.0.0.1:5432, with the role and database that src/App.config names.
 pg_lsclusters -h | grep -q . || pg_createcluster 15 main
 if ! pg_lsclusters -h | grep -q online; then
-    # A socket lock left by a postmaster that no longer runs (a machine restored from a snapshot) stops the start.
-    pgrep -x postgres >/dev/null || rm -f /var/run/postgresql/.s.PGSQL.5432 /var/run/postgresql/.s.PGSQL.5432.lock
+    # The cluster is down, so a socket lock on its port is stale (a machine restored from a snapshot) and stops the start.
+    rm -f /var/run/postgresql/.s.PGSQL.5432 /var/run/postgresql/.s.PGSQL.5432.lock
     pg_ctlcluster 15 main start
 fi
 su postgres -c "psql -q -v ON_ERROR_STOP=1" <<'SQL'
