@@ -61,10 +61,10 @@ namespace Dalrazo.Rf.Componentes
                     posicion++;
                     continue;
                 }
+                string clave = codigo.Substring(posicion, System.Math.Min(2, codigo.Length - posicion));
                 Definicion definicion;
-                if (posicion + 2 > codigo.Length || !definiciones.TryGetValue(codigo.Substring(posicion, 2), out definicion))
+                if (!definiciones.TryGetValue(clave, out definicion))
                     return null;
-                string clave = codigo.Substring(posicion, 2);
                 posicion += 2;
 
                 int longitud;

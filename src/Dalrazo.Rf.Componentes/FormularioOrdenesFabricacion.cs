@@ -29,22 +29,14 @@ namespace Dalrazo.Rf.Componentes
             this.listaOrdenes.Items.AddRange(ordenes.Select(o => (object)String.Format("{0}/{1} {2}", o.Tipo, o.Numero, o.Articulo.Descripcion)).ToArray());
             this.listaOrdenes.SelectedIndex = Array.IndexOf(ordenes, orden);
 
-            Boton botonAceptar = new Boton();
-            botonAceptar.Text = "Aceptar";
-            botonAceptar.DialogResult = DialogResult.OK;
-            Boton botonCancelar = new Boton();
-            botonCancelar.Text = "Cancelar";
-            botonCancelar.DialogResult = DialogResult.Cancel;
             FlowLayoutPanel panelBotones = new FlowLayoutPanel();
             panelBotones.Dock = DockStyle.Bottom;
             panelBotones.Height = 31;
-            panelBotones.Controls.Add(botonAceptar);
-            panelBotones.Controls.Add(botonCancelar);
+            this.AcceptButton = CuadroMensaje.AgregarBoton(panelBotones, "Aceptar", DialogResult.OK);
+            this.CancelButton = CuadroMensaje.AgregarBoton(panelBotones, "Cancelar", DialogResult.Cancel);
 
             this.Controls.Add(this.listaOrdenes);
             this.Controls.Add(panelBotones);
-            this.AcceptButton = botonAceptar;
-            this.CancelButton = botonCancelar;
         }
 
         /// <summary>

@@ -26,11 +26,11 @@ namespace Dalrazo.Windows.Forms
             panelBotones.Height = 31;
             if (botones == BotonCuadroMensaje.SiNo)
             {
-                this.AgregarBoton(panelBotones, "Sí", DialogResult.Yes);
-                this.AgregarBoton(panelBotones, "No", DialogResult.No);
+                AgregarBoton(panelBotones, "Sí", DialogResult.Yes);
+                AgregarBoton(panelBotones, "No", DialogResult.No);
             }
             else
-                this.AgregarBoton(panelBotones, "Aceptar", DialogResult.OK);
+                AgregarBoton(panelBotones, "Aceptar", DialogResult.OK);
             Label etiquetaTexto = new Label();
             etiquetaTexto.Dock = DockStyle.Fill;
             etiquetaTexto.Text = texto;
@@ -39,12 +39,16 @@ namespace Dalrazo.Windows.Forms
             this.Controls.Add(panelBotones);
         }
 
-        private void AgregarBoton(FlowLayoutPanel panelBotones, string texto, DialogResult resultado)
+        /// <summary>
+        /// A button of the program's dialogs, added to their bottom panel, that closes them with resultado.
+        /// </summary>
+        internal static Boton AgregarBoton(FlowLayoutPanel panelBotones, string texto, DialogResult resultado)
         {
             Boton boton = new Boton();
             boton.Text = texto;
             boton.DialogResult = resultado;
             panelBotones.Controls.Add(boton);
+            return boton;
         }
 
         public static DialogResult Abrir(IWin32Window owner, string texto)
