@@ -912,9 +912,11 @@ namespace Dalrazo.Rf.EntradaFabricacionB
             // since Validating already accepted the text.
             this.lecturaPresentacion.Cantidad = decimal.Parse(textoCantidad.Text);
 
-            // The reading is stored only when an article code is present, and it is cleared either
-            // way.
-            if(!String.IsNullOrEmpty(this.textoCodigoArticulo.Text))
+            // The reading is stored only when an article code and an order are present, and it is
+            // cleared either way. A code without an order is not stored, and the user is told.
+            if (!String.IsNullOrEmpty(this.textoCodigoArticulo.Text) && !this.lecturaPresentacion.HayOrdenSeleccionada)
+                CuadroMensaje.Abrir(this, "No hay ninguna OF seleccionada. La lectura no se ha guardado.");
+            else if(!String.IsNullOrEmpty(this.textoCodigoArticulo.Text))
             { 
                 var lectura = this.lecturaPresentacion.ObtenerLectura();
                 this.AcumularLectura(lectura);
@@ -932,7 +934,9 @@ namespace Dalrazo.Rf.EntradaFabricacionB
             Trace.WriteLine("=> textoCantidadPale_Validated");
             this.lecturaPresentacion.CantidadPale = decimal.Parse(textoCantidadPale.Text);
 
-            if (!String.IsNullOrEmpty(this.textoCodigoArticulo.Text))
+            if (!String.IsNullOrEmpty(this.textoCodigoArticulo.Text) && !this.lecturaPresentacion.HayOrdenSeleccionada)
+                CuadroMensaje.Abrir(this, "No hay ninguna OF seleccionada. La lectura no se ha guardado.");
+            else if (!String.IsNullOrEmpty(this.textoCodigoArticulo.Text))
             {
                 var lectura = this.lecturaPresentacion.ObtenerLectura();
                 this.AcumularLectura(lectura);

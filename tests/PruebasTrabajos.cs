@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 namespace EntradaFabricacion.Tests
@@ -90,6 +91,12 @@ namespace EntradaFabricacion.Tests
                 Assert.Equal(12m, pantalla.Suelto("FAB", 1001));
                 Assert.Equal("", pantalla.Texto("textoCodigoArticulo"));
                 Assert.Equal("", pantalla.Texto("etiquetaTipoYNumeroOrden"));
+
+                pantalla.Respuestas.Enqueue("Cancelar");
+                pantalla.Escanear("textoCodigoArticulo", EtiquetaA2);
+                pantalla.Escanear("textoCantidad", "7");
+                Assert.Equal("No hay ninguna OF seleccionada. La lectura no se ha guardado.", pantalla.Mensajes.Last());
+                Assert.Null(pantalla.Suelto("FAB", 1002));
             }
         }
 
