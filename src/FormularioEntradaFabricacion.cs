@@ -542,7 +542,7 @@ namespace Dalrazo.Rf.EntradaFabricacionB
                         OF orden = this.lecturaPresentacion.Orden;
                         string pale = this.lecturaPresentacion.Pale;
 
-                        var pales = this.Conector.Ejecutar(contexto => contexto.Cs_accspy_pkg.DAME_PALES_LEIDOS_OPC(null,
+                        var pales = orden == null ? new FilaPaleLeido[0] : this.Conector.Ejecutar(contexto => contexto.Cs_accspy_pkg.DAME_PALES_LEIDOS_OPC(null,
                             "O", this.empresa.Grupo.Codigo, this.empresa.Codigo, orden.Tipo, orden.Numero).ToArray());
                         // A pallet counts as read in this closing when it has the same SSCC and no
                         // F_CIER. Declining the cancellation keeps focus in the box.
@@ -676,7 +676,7 @@ namespace Dalrazo.Rf.EntradaFabricacionB
                     {
                         string pale = (string)identificadorPale.Valor;
 
-                        var pales = this.Conector.Ejecutar(contexto => contexto.Cs_accspy_pkg.DAME_PALES_LEIDOS_OPC(null,
+                        var pales = orden == null ? new FilaPaleLeido[0] : this.Conector.Ejecutar(contexto => contexto.Cs_accspy_pkg.DAME_PALES_LEIDOS_OPC(null,
                             "O", this.empresa.Grupo.Codigo, this.empresa.Codigo, orden.Tipo, orden.Numero).ToArray());
                         bool palesActivos = pales.Any(i => i.SSCC == pale && i.F_CIER == null);
                         if (palesActivos)

@@ -106,6 +106,7 @@ namespace EntradaFabricacion.Tests
             using (Pantalla pantalla = new Pantalla())
             {
                 pantalla.Escanear("textoCodigoArticulo", Sscc1);
+                pantalla.Escanear("textoCodigoArticulo", Sscc1);
                 Assert.Equal("textoCodigoArticulo", pantalla.Enfocado());
 
                 pantalla.Escanear("textoCodigoArticulo", EtiquetaLogisticaA1);
@@ -117,6 +118,9 @@ namespace EntradaFabricacion.Tests
 
                 Assert.Equal(new[] { "084100000000000016=12" }, pantalla.Pales("FAB", 1001));
                 Assert.Empty(pantalla.Mensajes);
+
+                pantalla.Escanear("textoPale", "00084100000000000023");
+                Assert.Equal("textoCantidadPale", pantalla.Enfocado());
             }
         }
 
