@@ -561,6 +561,7 @@ namespace Dalrazo.Rf.EntradaFabricacionB
                                 this.etiquetaCodigo.Text = null;
                                 this.etiquetaDescripcion.Text = null;
                                 this.lecturaPresentacion.Limpiar();
+                                this.textoCodigoArticulo.ResetText();
                             }
                             else
                                 e.Cancel = true;
@@ -568,8 +569,9 @@ namespace Dalrazo.Rf.EntradaFabricacionB
                         else
                         {
                             // Otherwise the code asks whether the pallet was read in another
-                            // closing. The warning clears the reading but does not cancel, so
-                            // focus moves on.
+                            // closing. The warning clears the reading and the label in the box,
+                            // which textoCodigoArticulo_Validated would read again, but does not
+                            // cancel, so focus moves on.
                             var palesInactivos = this.Conector.Ejecutar(contexto => contexto.Cs_accspy_pkg.DIME_SI_PALE_LEIDO_SN(pale) == "S");
                             if (palesInactivos)
                             {
@@ -579,6 +581,7 @@ namespace Dalrazo.Rf.EntradaFabricacionB
                                 this.etiquetaCodigo.Text = null;
                                 this.etiquetaDescripcion.Text = null;
                                 this.lecturaPresentacion.Limpiar();
+                                this.textoCodigoArticulo.ResetText();
                             }
                         }
                     }

@@ -149,11 +149,14 @@ namespace EntradaFabricacion.Tests
                 pantalla.Escanear("textoCodigoArticulo", Sscc1);
                 pantalla.Escanear("textoCodigoArticulo", EtiquetaLogisticaA1);
                 Assert.Empty(pantalla.Pales("FAB", 1001));
+                Assert.Equal("", pantalla.Texto("textoCodigoArticulo"));
 
                 pantalla.Escanear("textoCodigoArticulo", "00084100000000000023");
                 pantalla.Escanear("textoCodigoArticulo", EtiquetaLogisticaA1);
                 Assert.Equal(new[] { "El palé ya ha sido leído en este cierre, ¿desea anularlo?", "El palé ya ha sido leído en otro cierre." }, pantalla.Mensajes);
                 Assert.Equal("", pantalla.Texto("etiquetaCodigo"));
+                Assert.Equal(new object[] { "", "0", "textoCodigoArticulo" },
+                    new object[] { pantalla.Texto("textoCodigoArticulo"), pantalla.Texto("textoCantidadPale"), pantalla.Enfocado() });
             }
         }
 
