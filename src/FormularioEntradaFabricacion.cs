@@ -972,10 +972,12 @@ namespace Dalrazo.Rf.EntradaFabricacionB
         #region Eliminar cierre
         private void botonEliminarCierre_Click(object sender, EventArgs e)
         {
-            var lecturas = this.Conector.Ejecutar(contexto => contexto.Cs_accspy_pkg.DAME_LEIDO(null).ToArray());
+            // The orders with loose or open pallet readings, as "Dar cierre" takes them, once each.
+            var lecturas = this.Conector.Ejecutar(contexto => contexto.Cs_accspy_pkg.DAME_LEIDO(null).Select(r => new { r.GPOFTIP_COD, r.N_ORDEN })
+                .Concat(contexto.Cs_accspy_pkg.DAME_PALES_LEIDOS_OPC(null, "NC", null, null, null, null).Select(r => new { r.GPOFTIP_COD, r.N_ORDEN }))
+                .Distinct().ToArray());
 
-            // The count is of rows returned by DAME_LEIDO, and each row deletes all readings of
-            // its order.
+            // The count is of orders, and each one deletes all its readings.
             string texto = lecturas.Count() == 1 ? "Tiene un cierre en curso. ¿Desea eliminarlo?" :
                 String.Format("Tiene {0} cierres en curso. ¿Desea eliminarlos?", lecturas.Count());
             DialogResult result = CuadroMensaje.Abrir(this, texto, BotonCuadroMensaje.SiNo);

@@ -201,6 +201,7 @@ namespace EntradaFabricacion.Tests
             {
                 pantalla.Conector.Ejecutar(c => c.Cs_accspy_pkg.ACUMULAR_LEIDO(null, "1", "1", "FAB", 1001, 5, "084100000000000016", 20));
                 pantalla.Conector.Ejecutar(c => c.Cs_accspy_pkg.ACUMULAR_LEIDO(null, "1", "1", "FAB", 1002, 3, null, 0));
+                pantalla.Conector.Ejecutar(c => c.Consultar("INSERT INTO erp.pales_leidos VALUES ('1', '1', 'FAB', 1003, '084100000000000030', 6, NULL)", r => 0));
                 pantalla.Respuestas.Enqueue("No");
                 pantalla.Respuestas.Enqueue("Sí");
 
@@ -208,10 +209,11 @@ namespace EntradaFabricacion.Tests
                 Assert.Equal(5m, pantalla.Suelto("FAB", 1001));
 
                 pantalla.Pulsar("botonEliminarCierre");
-                Assert.Equal(new[] { "Tiene 2 cierres en curso. ¿Desea eliminarlos?", "Tiene 2 cierres en curso. ¿Desea eliminarlos?" }, pantalla.Mensajes);
+                Assert.Equal(new[] { "Tiene 3 cierres en curso. ¿Desea eliminarlos?", "Tiene 3 cierres en curso. ¿Desea eliminarlos?" }, pantalla.Mensajes);
                 Assert.Null(pantalla.Suelto("FAB", 1001));
                 Assert.Null(pantalla.Suelto("FAB", 1002));
                 Assert.Empty(pantalla.Pales("FAB", 1001));
+                Assert.Empty(pantalla.Pales("FAB", 1003));
             }
         }
     }
