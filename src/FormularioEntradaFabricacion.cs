@@ -762,7 +762,7 @@ namespace Dalrazo.Rf.EntradaFabricacionB
                     this.textoPale.TabIndex = 12;
                     this.textoPale.Validating += new CancelEventHandler(this.textoPale_Validating);
                     this.textoPale.Validated += new EventHandler(this.textoPale_Validated);
-                    this.tableLayoutPanel1.Controls.Add(this.textoPale, 1, 3);
+                    this.tableLayoutPanel1.Controls.Add(this.textoPale, 1, 5);
                 }
                 finally
                 {
