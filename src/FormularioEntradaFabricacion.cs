@@ -670,7 +670,7 @@ namespace Dalrazo.Rf.EntradaFabricacionB
             {
                 // A pallet label must carry identifier 00. When the current reading came from a 02
                 // label, a missing or unparseable pallet keeps focus here.
-                IdentificadorAplicacion[] identificadores = EANUCC128.ObtenerIdentificadores(textoPale.Text);
+                IdentificadorAplicacion[] identificadores = EANUCC128.ObtenerIdentificadores(textoPale.Text.Replace('¬', '\x1d'));
                 if (identificadores != null)
                 {
                     OF orden = this.lecturaPresentacion.Orden;
