@@ -632,13 +632,13 @@ namespace Dalrazo.Rf.EntradaFabricacionB
                 IdentificadorAplicacion[] identificadores = ((CuadroTextoEANUCC128)sender).ObtenerIdentificadores();
                 if (identificadores != null)
                 {
-                    IdentificadorAplicacion identificadorArticulo = identificadores.SingleOrDefault(i => i.Clave == "00");
+                    IdentificadorAplicacion identificadorPale = identificadores.SingleOrDefault(i => i.Clave == "00");
                     IdentificadorAplicacion identificadorEtiquetaLogistica = identificadores.SingleOrDefault(i => i.Clave == "02");
 
                     // This decides where focus goes after a label. A label with 00 keeps it in the
                     // code box for the next scan, one with 02 goes to the pallet box, and any
                     // other goes to the quantity.
-                    if (identificadorArticulo != null)
+                    if (identificadorPale != null)
                         this.textoCodigoArticulo.Siguiente = this.textoCodigoArticulo;
                     else if(identificadorEtiquetaLogistica != null)
                         this.textoCodigoArticulo.Siguiente = this.textoPale;
