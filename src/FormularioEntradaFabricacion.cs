@@ -853,13 +853,13 @@ namespace Dalrazo.Rf.EntradaFabricacionB
         {
             var lecturas = contexto.Cs_accspy_pkg.DAME_LEIDO(null).Where(r => r.EMPGRUPO_COD == empresa.Grupo.Codigo && r.EMP_COD == empresa.Codigo
                 && r.GPOFTIP_COD == gpoftip_cod && r.N_ORDEN == n_orden).ToArray();
-            var r2 = contexto.Cs_accspy_pkg.DAME_PALES_LEIDOS_OPC(null, "ONC", empresa.Grupo.Codigo, empresa.Codigo, gpoftip_cod, n_orden).ToArray();
+            var pales = contexto.Cs_accspy_pkg.DAME_PALES_LEIDOS_OPC(null, "ONC", empresa.Grupo.Codigo, empresa.Codigo, gpoftip_cod, n_orden).ToArray();
 
             Trace.WriteLine(String.Format("{0} - Sueltos: {1} en {2} lecturas", momento, lecturas.Sum(r => r.CANTIDAD), lecturas.Count()));
-            Trace.WriteLine(String.Format("{0} - Pales: {1} en {2} lecturas", momento, r2.Sum(r => r.CANTIDAD), r2.Count()));
-            Trace.WriteLine(String.Format("{0} - Total leído: {1} en {2} lecturas", momento, lecturas.Sum(r => r.CANTIDAD) + r2.Sum(r => r.CANTIDAD), lecturas.Count() + r2.Count()));
+            Trace.WriteLine(String.Format("{0} - Pales: {1} en {2} lecturas", momento, pales.Sum(r => r.CANTIDAD), pales.Count()));
+            Trace.WriteLine(String.Format("{0} - Total leído: {1} en {2} lecturas", momento, lecturas.Sum(r => r.CANTIDAD) + pales.Sum(r => r.CANTIDAD), lecturas.Count() + pales.Count()));
 
-            return lecturas.Sum(r => r.CANTIDAD.Value) + r2.Sum(r => r.CANTIDAD.Value);
+            return lecturas.Sum(r => r.CANTIDAD.Value) + pales.Sum(r => r.CANTIDAD.Value);
         }
         #endregion
 
