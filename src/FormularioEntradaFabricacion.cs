@@ -63,7 +63,7 @@ namespace Dalrazo.Rf.EntradaFabricacionB
         private IEmpresa empresa;
         private LecturaPresentacion lecturaPresentacion;
         private bool paramPDA_LEER_AECOC;
-        private bool okPresentaciones;
+        private bool paleAnulado;
 
 
         /// <summary>
@@ -665,7 +665,7 @@ namespace Dalrazo.Rf.EntradaFabricacionB
         {
             // This is reset on every validation, and only a cancelled pallet sets it.
             // textoPale_Validated reads it to decide whether to start a new pallet box.
-            okPresentaciones = false;
+            paleAnulado = false;
             if (paramPDA_LEER_AECOC)
             {
                 // A pallet label must carry identifier 00. When the current reading came from a 02
@@ -697,7 +697,7 @@ namespace Dalrazo.Rf.EntradaFabricacionB
                                 this.etiquetaDescripcion.Text = null;
                                 this.lecturaPresentacion.Limpiar();
 
-                                okPresentaciones = true;
+                                paleAnulado = true;
                                 textoPale.ResetText();
                             }
                             else
@@ -744,7 +744,7 @@ namespace Dalrazo.Rf.EntradaFabricacionB
             // After a cancelled pallet, or with an empty box, the pallet box is replaced by a new
             // instance. Both handlers must be attached to it again; without them its readings are
             // neither checked nor stored.
-            if (okPresentaciones || string.IsNullOrEmpty(textoPale.Text))
+            if (paleAnulado || string.IsNullOrEmpty(textoPale.Text))
             {
                 this.textoPale.Siguiente = this.textoCodigoArticulo;
 
