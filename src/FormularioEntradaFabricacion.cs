@@ -112,7 +112,7 @@ namespace Dalrazo.Rf.EntradaFabricacionB
                             // before the scan is split into application identifiers. Each
                             // SingleOrDefault below throws InvalidOperationException if one label
                             // carries the same identifier twice.
-                            string codigoLeido = (value ?? "").Replace('¬', '\x1d');
+                            string codigoLeido = (value ?? "").Replace('¬', EANUCC128.SeparadorGrupo);
                             IdentificadorAplicacion[] identificadores = EANUCC128.ObtenerIdentificadores(codigoLeido);
 
                             // An unparseable label clears code and lot but keeps the pallet and
@@ -199,7 +199,7 @@ namespace Dalrazo.Rf.EntradaFabricacionB
                     Trace.WriteLine("=> LecturaPresentacion.Pale");
                     if (NormaAecoc)
                     {
-                        string codigoLeido = (value ?? "").Replace('¬', '\x1d');
+                        string codigoLeido = (value ?? "").Replace('¬', EANUCC128.SeparadorGrupo);
                         IdentificadorAplicacion[] identificadores = EANUCC128.ObtenerIdentificadores(codigoLeido);
                         // Parsed the same way as CodigoArticulo. A label that parses but has no
                         // identifier 00 leaves the previous pallet in place.
@@ -670,7 +670,7 @@ namespace Dalrazo.Rf.EntradaFabricacionB
             {
                 // A pallet label must carry identifier 00. When the current reading came from a 02
                 // label, a missing or unparseable pallet keeps focus here.
-                IdentificadorAplicacion[] identificadores = EANUCC128.ObtenerIdentificadores(textoPale.Text.Replace('¬', '\x1d'));
+                IdentificadorAplicacion[] identificadores = EANUCC128.ObtenerIdentificadores(textoPale.Text.Replace('¬', EANUCC128.SeparadorGrupo));
                 if (identificadores != null)
                 {
                     OF orden = this.lecturaPresentacion.Orden;

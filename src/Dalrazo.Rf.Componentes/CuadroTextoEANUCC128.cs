@@ -12,7 +12,7 @@ namespace Dalrazo.Rf.Componentes
 
         public IdentificadorAplicacion[] ObtenerIdentificadores()
         {
-            return EANUCC128.ObtenerIdentificadores(this.Text.Replace('¬', '\x1d'));
+            return EANUCC128.ObtenerIdentificadores(this.Text.Replace('¬', EANUCC128.SeparadorGrupo));
         }
     }
 }

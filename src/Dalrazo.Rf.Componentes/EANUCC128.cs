@@ -23,7 +23,7 @@ namespace Dalrazo.Rf.Componentes
     /// </summary>
     public static class EANUCC128
     {
-        private const char SeparadorGrupo = '\x1d';
+        public const char SeparadorGrupo = '\x1d';
 
         private class Definicion
         {
