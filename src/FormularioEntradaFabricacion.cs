@@ -597,10 +597,9 @@ namespace Dalrazo.Rf.EntradaFabricacionB
 
         protected virtual Articulo ObtenerArticulo(string p_codigo, IdentificadorAplicacion[] p_identificadores)
         {
-            Articulo art = this.Conector.Ejecutar(p_contexto =>
+            return this.Conector.Ejecutar(p_contexto =>
                 UtilidadesArticulo.ObtenerArticulo(p_contexto, this.Empresa.Grupo, p_codigo,
                     UtilidadesParametroDalrazo.ObtenerParametroDalrazo(p_contexto, "PDA_CODIF_EQUIV_ART", this.Empresa).Valor));
-            return art;
         }
 
         /// <summary>
@@ -616,12 +615,10 @@ namespace Dalrazo.Rf.EntradaFabricacionB
         /// </summary>
         protected virtual OF[] ObtenerOrdenesFabricacion(string codigoArticulo, string lote)
         {
-            var ordenesFabricacion = this.Conector.Ejecutar(contexto =>
+            return this.Conector.Ejecutar(contexto =>
                 contexto.Cs_accspy_pkg.DAME_OF(this.Empresa.Grupo.Codigo, this.Empresa.Codigo, codigoArticulo).Select(i =>
                     new { i.GPOFTIP_COD, i.N_ORDEN, GAART_COD = contexto.Gpof_pkg.DAME_ARTICULO_OF(this.Empresa.Grupo.Codigo, this.Empresa.Codigo, i.GPOFTIP_COD, i.N_ORDEN) }).Select(i =>
                         new OF(this.Empresa, i.GPOFTIP_COD, i.N_ORDEN.Value, UtilidadesArticulo.ObtenerArticulo(contexto, this.Empresa.Grupo, i.GAART_COD))).ToArray());
-
-            return ordenesFabricacion;
         }
         #endregion
 
