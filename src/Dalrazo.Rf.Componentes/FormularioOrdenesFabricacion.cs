@@ -26,7 +26,7 @@ namespace Dalrazo.Rf.Componentes
 
             this.listaOrdenes = new ListBox();
             this.listaOrdenes.Dock = DockStyle.Fill;
-            this.listaOrdenes.Items.AddRange(ordenes.Select(o => (object)String.Format("{0}/{1} {2}", o.Tipo, o.Numero, o.Articulo.Descripcion)).ToArray());
+            this.listaOrdenes.Items.AddRange(ordenes.Select(o => String.Format("{0}/{1} {2}", o.Tipo, o.Numero, o.Articulo.Descripcion)).ToArray());
             this.listaOrdenes.SelectedIndex = Array.IndexOf(ordenes, orden);
 
             FlowLayoutPanel panelBotones = new FlowLayoutPanel();
