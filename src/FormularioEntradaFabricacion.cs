@@ -907,7 +907,7 @@ namespace Dalrazo.Rf.EntradaFabricacionB
 
         private void textoCantidad_Validated(object sender, EventArgs e)
         {
-            Trace.WriteLine("=> textoCantidadCantidad_Validated");
+            Trace.WriteLine("=> textoCantidad_Validated");
             // The typed value replaces the accumulated loose quantity. Parse cannot fail here,
             // since Validating already accepted the text.
             this.lecturaPresentacion.Cantidad = decimal.Parse(textoCantidad.Text);
@@ -926,7 +926,7 @@ namespace Dalrazo.Rf.EntradaFabricacionB
             this.etiquetaDescripcion.Text = null;
             this.lecturaPresentacion.Limpiar();
             this.lecturaPresentacion.EjecutarNotificacionesPendientes();
-            Trace.WriteLine("<= textoCantidadCantidad_Validated");
+            Trace.WriteLine("<= textoCantidad_Validated");
         }
 
         private void textoCantidadPale_Validated(object sender, EventArgs e)
